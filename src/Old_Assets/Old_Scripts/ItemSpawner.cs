@@ -28,7 +28,7 @@ public class ItemSpawner : MonoBehaviour {
         }
         if (Input.GetKeyDown(KeyCode.B))
         {
-            spawn_item();
+            StartCoroutine(spawn_item());
         }
     }
 
