@@ -32,7 +32,7 @@ public static class Game
         Host.Reset();
         var canvas = new GameObject("Canvas");
         var player_scores = Child(canvas, "Player Scores");
-        scores = new[] { "", "", "", "", "Score Error" }.Select(s => Child(player_scores, "Score", typeof(Text)).GetComponent<Text>()).ToArray();
+        scores = Enumerable.Range(0, 5).Select(i => Child(player_scores, "Score", typeof(Text)).GetComponent<Text>()).ToArray();
         scores[4].text = "Score Error";
         end_text = Child(canvas, "End Game Text", typeof(Text)).GetComponent<Text>();
         var clock_object = new GameObject("Clock", typeof(Text), typeof(GameClock));
