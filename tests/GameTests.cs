@@ -82,6 +82,16 @@ public class GameTests
     }
 
     [Fact]
+    public void a_player_hit_just_before_the_bullet_expires_can_take_the_flag_again()
+    {
+        Game.Play("1 click 1.6 0");
+        Game.Play("250");
+        Assert.Null(flag.holding_player);
+        Game.Play("50");
+        Assert.Same(two, flag.holding_player);
+    }
+
+    [Fact]
     public void bullet_item_lifts_the_shoot_cooldown_for_a_while()
     {
         var item = Place(0, one.transform.position);

@@ -24,7 +24,7 @@ public class PlayerBullet : NetworkBehaviour {
         if (effected_player.net_id == fired_player) { return; }
 
         Debug.Log("hit player");
-        StartCoroutine(hit_stun_player(effected_player));
+        effected_player.StartCoroutine(hit_stun_player(effected_player));
 
         //drop flag
         if (FlagController.local_flag_instance.holding_player == effected_player)
