@@ -183,6 +183,7 @@ namespace UnityEngine
             Time.time = 0;
             Application.isQuitting = false;
             Networking.NetworkServer.last = 0;
+            Networking.NetworkServer.active = true;
         }
 
         internal static void Send(Component c, string message, params object[] args) =>
@@ -241,6 +242,7 @@ namespace UnityEngine.Networking
     public static class NetworkServer
     {
         internal static uint last;
+        public static bool active;
         public static void Spawn(GameObject obj) => (obj.GetComponent<NetworkIdentity>() ?? (NetworkIdentity)obj.AddComponent(typeof(NetworkIdentity))).netId = new(++last);
     }
 }

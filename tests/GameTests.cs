@@ -116,6 +116,10 @@ public class GameTests
     [Fact]
     public void spawner_puts_items_between_players_and_flag()
     {
+        NetworkServer.active = false;
+        Game.Play("55");
+        Assert.Empty(Items());
+        NetworkServer.active = true;
         Game.Play("55");
         var first = Items().Single();
         Assert.Equal(new Vector3(16 / 3f, 0, 0), first.transform.position);

@@ -19,6 +19,7 @@ public class ItemSpawner : MonoBehaviour {
     // Update is called once per frame
     void Update()
     {
+        if (!NetworkServer.active) { return; }
         //spawn item if there isn't one
         if (!spawned_item && can_spawn)
         {
