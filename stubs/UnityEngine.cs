@@ -46,7 +46,7 @@ namespace UnityEngine
     {
         internal bool dead;
         public virtual string name { get; set; }
-        public static implicit operator bool(Object o) => o != null && !o.dead;
+        public static implicit operator bool(Object o) => o != null && !o.dead && (o as Component)?.gameObject.dead != true;
         public static void Destroy(Object obj, float t = 0) => Host.due.Add(((GameObject)obj, Time.time + t));
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)

@@ -157,6 +157,15 @@ public class GameTests
     }
 
     [Fact]
+    public void the_flag_comes_loose_when_its_holder_leaves()
+    {
+        Game.Play("1");
+        Object.Destroy(two.gameObject);
+        Game.Play("2");
+        Assert.Null(flag.holding_player);
+    }
+
+    [Fact]
     public void a_held_flag_is_not_taken_by_a_second_player()
     {
         Game.Play("1");

@@ -26,6 +26,7 @@ public class FlagController : MonoBehaviour {
 	
 	void FixedUpdate () {
 		if (!grabbed) { return; }
+        if (!holding_player) { drop(); return; }
         holding_player.score += score_given;
         transform.parent.transform.position = holding_player.gameObject.transform.position;
             
