@@ -46,7 +46,7 @@ public static class Game
         Set(items[1].GetComponent<SpeedItem>(), "speed_multiplier", 2f);
         Set(new GameObject("Item Spawner", typeof(ItemSpawner)).GetComponent<ItemSpawner>(), "spawnable_items", items);
         bullet = Prefab("Bullet", typeof(PlayerBullet), typeof(Rigidbody2D)).GetComponent<PlayerBullet>();
-        new GameObject("Network Manager", typeof(NetworkContoller));
+        new GameObject("Network Manager", typeof(NetworkController));
         menu = new GameObject("Main Menu", typeof(MainMenu)).GetComponent<MainMenu>();
         players = new[] { Player(0, true), Player(8, false) };
     }

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.Networking;
 
-public class NetworkContoller : NetworkManager {
+public class NetworkController : NetworkManager {
 
 }
