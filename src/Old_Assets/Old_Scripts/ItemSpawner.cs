@@ -41,7 +41,7 @@ public class ItemSpawner : MonoBehaviour {
         //find players
         GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
 
-        Vector3 spawn_position = new Vector3(Vector3.zero.x, Vector3.zero.y, Vector3.zero.z);
+        Vector3 spawn_position = Vector3.zero;
         //find position
         foreach (GameObject player in players)
         {
