@@ -30,8 +30,6 @@ public class PlayerController : NetworkBehaviour {
 
         name = netId.Value.ToString();
 
-        Text[] scores = GameObject.Find("Canvas/Player Scores").GetComponentsInChildren<Text>();
-
         if (net_id.Value == 3)
         {
             GetComponent<SpriteRenderer>().color = Color.red;
